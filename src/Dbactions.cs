@@ -77,7 +77,8 @@ namespace Torrinia.DataBase
                     case 2:
                         // A null or DBNull first cell becomes 0, so 0 cannot tell "no row" from a
                         // real zero.
-                        return Convert.ToInt32(cmd.ExecuteScalar());
+                        object valor = cmd.ExecuteScalar();
+                        return Convert.IsDBNull(valor) ? 0 : Convert.ToInt32(valor);
                     default:
                         return 0;
 
